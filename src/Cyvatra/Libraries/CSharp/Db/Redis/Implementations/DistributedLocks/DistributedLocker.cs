@@ -1,0 +1,65 @@
+using System;
+using System.Threading.Tasks;
+using Cyvatra.Libraries.CSharp.Db.Redis.Abstractions.DistributedLocks;
+using Cyvatra.Libraries.CSharp.Db.Redis.Abstractions.DistributedLocks.Exceptions;
+using Cyvatra.Libraries.CSharp.Db.Redis.Abstractions.DistributedLocks.Models;
+using RedLockNet;
+using RedLockNet.SERedis;
+using RedLockNet.SERedis.Configuration;
+
+namespace Cyvatra.Libraries.CSharp.Db.Redis.Implementations.DistributedLocks;
+
+/// <summary>
+/// Wraps a RedLock.NET factory built from the configured multiplexers; callers only ever receive a
+/// lock that was actually acquired.
+/// </summary>
+internal class DistributedLocker : IDistributedLocker
+{
+    private readonly DistributedLockerParameters _parameters;
+    private readonly IDistributedLockFactory _factory;
+
+    public DistributedLocker(DistributedLockerParameters parameters)
+    {
+        _parameters = parameters;
+        _factory = RedLockFactory.Create(parameters.ConnectionMultiplexers);
+    }
+
+    async Task<IDistributedLock> IDistributedLocker.LockAsync(int lockDbNumber, DistributedLockKey distributedLockKey)
+    {
+        //create the RedLock.NET lock based on the key
+            
+        var distributedLock = await _factory.CreateLockAsync(
+            resource: BuildKey(distributedLockKey), 
+            expiryTime: _parameters.DefaultExpiry, 
+            waitTime: _parameters.DefaultWaitTime,
+            retryTime: _parameters.DefaultRetryTime, 
+            database: lockDbNumber
+        ).ConfigureAwait(false);
+            
+        //return out adapter if it was successful
+        if (distributedLock.IsAcquired)
+        {
+            // The proxy owns the underlying lock, so disposing it is what releases the lock.
+            return new DistributedLockProxy(distributedLock);
+        }
+
+        //dispose the direct distributedLock.NET lock if we failed
+        distributedLock.Dispose();
+
+        // Callers see a failure as this exception rather than a lock with IsAcquired false.
+        throw new DistributedLockException("Failed to acquire lock.");
+    }
+
+    private string BuildKey(DistributedLockKey key)
+    {
+        // With no prefix (null, empty or whitespace) the key is used as is, so no leading
+        // delimiter is produced.
+        if (string.IsNullOrWhiteSpace(_parameters.KeyPrefix))
+        {
+            return key.Value;
+        }
+        
+        // Example: prefix "app", delimiter ":", key "orders" gives "app:orders".
+        return string.Join(_parameters.Delimiter, _parameters.KeyPrefix, key.Value);
+    }
+}

@@ -1,0 +1,2 @@
+global using global::Cyvatra.Libraries.CSharp.AppResult;
+global using global::Cyvatra.Libraries.CSharp.Db.Redis.Prefixer;
