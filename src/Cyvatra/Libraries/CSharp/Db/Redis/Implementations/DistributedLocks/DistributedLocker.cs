@@ -17,25 +17,55 @@ internal class DistributedLocker : IDistributedLocker
 {
     private readonly DistributedLockerParameters _parameters;
     private readonly IDistributedLockFactory _factory;
+    /// <summary>
+    /// Interface view of this instance, used to call the explicitly implemented overloads.
+    /// </summary>
+    private readonly IDistributedLocker self;
 
     public DistributedLocker(DistributedLockerParameters parameters)
     {
         _parameters = parameters;
         _factory = RedLockFactory.Create(parameters.ConnectionMultiplexers);
+        self = this;
     }
 
-    async Task<IDistributedLock> IDistributedLocker.LockAsync(int lockDbNumber, DistributedLockKey distributedLockKey)
+    IDistributedLock IDistributedLocker.CreateLock(TimeSpan expiry, params string[] parts)
+    {
+        return self.CreateLock(JoinParts(parts), expiry);
+    }
+
+    IDistributedLock IDistributedLocker.CreateLock(DistributedLockKey distributedLockKey, TimeSpan expiry)
+    {
+        var distributedLock = _factory.CreateLock(
+            resource: BuildKey(distributedLockKey),
+            expiryTime: expiry,
+            waitTime: _parameters.DefaultWaitTime,
+            retryTime: _parameters.DefaultRetryTime);
+
+        return AcquiredOrThrow(distributedLock);
+    }
+
+    Task<IDistributedLock> IDistributedLocker.CreateLockAsync(TimeSpan expiry, params string[] parts)
+    {
+        return self.CreateLockAsync(JoinParts(parts), expiry);
+    }
+
+    async Task<IDistributedLock> IDistributedLocker.CreateLockAsync(DistributedLockKey distributedLockKey, TimeSpan expiry)
     {
         //create the RedLock.NET lock based on the key
             
         var distributedLock = await _factory.CreateLockAsync(
             resource: BuildKey(distributedLockKey), 
-            expiryTime: _parameters.DefaultExpiry, 
+            expiryTime: expiry, 
             waitTime: _parameters.DefaultWaitTime,
-            retryTime: _parameters.DefaultRetryTime, 
-            database: lockDbNumber
+            retryTime: _parameters.DefaultRetryTime
         ).ConfigureAwait(false);
-            
+
+        return AcquiredOrThrow(distributedLock);
+    }
+
+    private static IDistributedLock AcquiredOrThrow(IRedLock distributedLock)
+    {
         //return out adapter if it was successful
         if (distributedLock.IsAcquired)
         {
@@ -48,6 +78,11 @@ internal class DistributedLocker : IDistributedLocker
 
         // Callers see a failure as this exception rather than a lock with IsAcquired false.
         throw new DistributedLockException("Failed to acquire lock.");
+    }
+
+    private DistributedLockKey JoinParts(string[] parts)
+    {
+        return new DistributedLockKey(string.Join(_parameters.Delimiter, parts));
     }
 
     private string BuildKey(DistributedLockKey key)
