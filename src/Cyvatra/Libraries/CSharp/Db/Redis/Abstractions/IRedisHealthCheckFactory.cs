@@ -1,4 +1,4 @@
-using Cyvatra.Libraries.CSharp.Db.Redis.HealthChecks;
+using Cyvatra.Libraries.CSharp.Db.Redis.Implementations.HealthChecks;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
 
 

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using Cyvatra.Libraries.CSharp.Db.Redis.Abstractions;
 using Cyvatra.Libraries.CSharp.Db.Redis.HealthChecks;
-using Cyvatra.Libraries.CSharp.Db.Redis.Services.Abstractions;
+using Cyvatra.Libraries.CSharp.Db.Redis.Abstractions.Repositories;
+using Cyvatra.Libraries.CSharp.Db.Redis.Implementations.HealthChecks;
+using IRedisHealthCheckService = Cyvatra.Libraries.CSharp.Db.Redis.Abstractions.HealthChecks.IRedisHealthCheckService;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
 
 
