@@ -10,8 +10,7 @@ namespace Cyvatra.Libraries.CSharp.Db.Redis.Implementations.Repositories;
 public class RedisConnection
 {
     /// <summary>
-    /// A db of -1 is stored in DbNumber, but reads and writes use the multiplexer's default
-    /// database.
+    /// Reads and writes use database db; -1 means the multiplexer's default database.
     /// </summary>
     public RedisConnection(string configuration, int db = -1) : this(ConfigurationOptions.Parse(configuration), db)
     {
@@ -29,7 +28,7 @@ public class RedisConnection
     /// </summary>
     public async Task<T?> GetAsync<T>(RedisKey key) where T : class
     {
-        IDatabase cache = Connection?.GetDatabase();
+        IDatabase cache = Connection?.GetDatabase(DbNumber);
         if (cache == null)
         {
             return default;
@@ -39,7 +38,7 @@ public class RedisConnection
 
     public async Task SetAsync<T>(RedisKey key, T entity, TimeSpan? expiry=default) where T : class
     {
-        IDatabase cache = Connection?.GetDatabase();
+        IDatabase cache = Connection?.GetDatabase(DbNumber);
         if (cache == null)
         {
             return;

@@ -1,2 +1,0 @@
-global using global::Cyvatra.Libraries.CSharp.AppResult;
-global using global::Cyvatra.Libraries.CSharp.Db.Redis.Prefixer;
