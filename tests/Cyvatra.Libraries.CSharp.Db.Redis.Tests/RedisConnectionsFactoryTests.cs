@@ -19,11 +19,14 @@ public class RedisConnectionsFactoryTests
         services.AddCyvatraRedisConnectionsFactory(TestRedis.ConnectionString);
         var key = TestRedis.NewKey("factory");
 
-        var database = services.BuildServiceProvider().GetRequiredService<IRedisConnectionsFactory>().GetConnection(2);
+        var provider = services.BuildServiceProvider();
+        var database = provider.GetRequiredService<IRedisConnectionsFactory>().GetConnection(2);
         database.StringSet(key, "value");
 
         Assert.Equal(2, database.Database);
         Assert.Equal("handled", database.Multiplexer.ClientName);
         Assert.Equal("value", TestRedis.Database(2).StringGet(key));
+        // Later calls, through any resolved factory, reuse the one connection instead of opening more.
+        Assert.Same(database.Multiplexer, provider.GetRequiredService<IRedisConnectionsFactory>().GetConnection(0).Multiplexer);
     }
 }

@@ -26,7 +26,7 @@ public static class RedisConnectionsFactory_Injections
     {
         // Registered as a singleton, so every factory shares and edits this options instance.
         services.AddSingleton(configurationOptions);
-        services.AddTransient<IRedisConnectionsFactory, RedisConnectionsFactory>();
+        services.AddSingleton<IRedisConnectionsFactory, RedisConnectionsFactory>();
         return services;
     }
 }

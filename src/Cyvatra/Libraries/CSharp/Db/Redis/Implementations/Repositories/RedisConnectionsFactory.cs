@@ -8,6 +8,7 @@ namespace Cyvatra.Libraries.CSharp.Db.Redis.Implementations.Repositories;
 internal class RedisConnectionsFactory : IRedisConnectionsFactory
 {
     private readonly ConfigurationOptions _configurationOptions;
+    private readonly Lazy<ConnectionMultiplexer> _connectionMultiplexer;
 
     /// <summary>
     /// Handlers change the shared singleton options in place, once for every factory instance
@@ -16,6 +17,7 @@ internal class RedisConnectionsFactory : IRedisConnectionsFactory
     public RedisConnectionsFactory(IServiceProvider services, ConfigurationOptions configurationOptions)
     {
         _configurationOptions = configurationOptions;
+        _connectionMultiplexer = new Lazy<ConnectionMultiplexer>(() => ConnectionMultiplexer.Connect(_configurationOptions));
         
         var handlers = services.GetServices<IRedisConfigurationOptionsHandler>();
         
@@ -28,9 +30,9 @@ internal class RedisConnectionsFactory : IRedisConnectionsFactory
     /// <inheritdoc cref="IRedisConnectionsFactory.GetConnection(int)" />
     IDatabase IRedisConnectionsFactory.GetConnection(int database)
     {
-        // Each call opens a new multiplexer; the caller receives only the database, not the
-        // connection.
-        ConnectionMultiplexer connectionMultiplexer = ConnectionMultiplexer.Connect(_configurationOptions);
+        // All calls share the factory's one multiplexer, opened on the first call; the caller
+        // receives only the database, not the connection.
+        ConnectionMultiplexer connectionMultiplexer = _connectionMultiplexer.Value;
 
         return connectionMultiplexer.GetDatabase(database);
     }
