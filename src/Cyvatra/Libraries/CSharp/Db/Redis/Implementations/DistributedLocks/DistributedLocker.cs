@@ -36,13 +36,13 @@ internal class DistributedLocker : IDistributedLocker
 
     IDistributedLock IDistributedLocker.CreateLock(DistributedLockKey distributedLockKey, TimeSpan expiry)
     {
-        var distributedLock = _factory.CreateLock(
+        var redLock = _factory.CreateLock(
             resource: BuildKey(distributedLockKey),
             expiryTime: expiry,
             waitTime: _parameters.DefaultWaitTime,
             retryTime: _parameters.DefaultRetryTime);
 
-        return AcquiredOrThrow(distributedLock);
+        return AcquiredOrThrow(redLock);
     }
 
     Task<IDistributedLock> IDistributedLocker.CreateLockAsync(TimeSpan expiry, params string[] parts)
@@ -54,27 +54,27 @@ internal class DistributedLocker : IDistributedLocker
     {
         //create the RedLock.NET lock based on the key
             
-        var distributedLock = await _factory.CreateLockAsync(
+        var redLock = await _factory.CreateLockAsync(
             resource: BuildKey(distributedLockKey), 
             expiryTime: expiry, 
             waitTime: _parameters.DefaultWaitTime,
             retryTime: _parameters.DefaultRetryTime
         ).ConfigureAwait(false);
 
-        return AcquiredOrThrow(distributedLock);
+        return AcquiredOrThrow(redLock);
     }
 
-    private static IDistributedLock AcquiredOrThrow(IRedLock distributedLock)
+    private static IDistributedLock AcquiredOrThrow(IRedLock redLock)
     {
         //return out adapter if it was successful
-        if (distributedLock.IsAcquired)
+        if (redLock.IsAcquired)
         {
             // The proxy owns the underlying lock, so disposing it is what releases the lock.
-            return new DistributedLockProxy(distributedLock);
+            return new DistributedLockProxy(redLock);
         }
 
-        //dispose the direct distributedLock.NET lock if we failed
-        distributedLock.Dispose();
+        //dispose the direct RedLock.NET lock if we failed
+        redLock.Dispose();
 
         // Callers see a failure as this exception rather than a lock with IsAcquired false.
         throw new DistributedLockException("Failed to acquire lock.");
