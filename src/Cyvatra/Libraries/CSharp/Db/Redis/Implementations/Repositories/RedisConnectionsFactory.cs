@@ -32,8 +32,6 @@ internal class RedisConnectionsFactory : IRedisConnectionsFactory
     {
         // All calls share the factory's one multiplexer, opened on the first call; the caller
         // receives only the database, not the connection.
-        ConnectionMultiplexer connectionMultiplexer = _connectionMultiplexer.Value;
-
-        return connectionMultiplexer.GetDatabase(database);
+        return _connectionMultiplexer.Value.GetDatabase(database);
     }
 }
